@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Media.Imaging;
+using System.Windows;
+using System.IO;
+using QuickScreenShots2.Properties;
+using Xceed.Wpf.Toolkit;
+using System.Text.RegularExpressions;
+using System.Security.AccessControl;
+using System.Security.Principal;
+using MessageBox = Xceed.Wpf.Toolkit.MessageBox;
+
+namespace QuickScreenShots2.Logic
+{
+    public static class FileOps
+    {
+        /// <summary>
+        /// Save the screenshot to a WriteableBitmap.  
+        /// This will be used to copy to clipboard as well.
+        /// </summary>
+        /// <param name="bmp">The screenshot to save</param>
+        /// <param name="filename">the file to save the bitmap's PNG encoded data to</param>
+        public static void SaveWriteableBitmapToFile(WriteableBitmap bmp, string filename)
+        {
+            try
+            {
+                // OpenOrCreate does not truncate, so if a longer file already exists at this path
+                // its old trailing bytes stay after the new PNG data.
+                using (FileStream stream = new FileStream(filename, FileMode.OpenOrCreate))
+                {
+                    // PNG is best. if i change this, change the save filename also
+                    PngBitmapEncoder encoder = new PngBitmapEncoder();
+                    encoder.Frames.Add(BitmapFrame.Create(bmp));
+                    encoder.Save(stream);
+                }
+            }
+            catch (Exception e)
+            {
+                // A failed save is only shown to the user and never rethrown, so callers such as
+                // SaveWriteableBitmap get the filename back even when nothing was written.
+                MessageBox.Show(e.Message, "Could not save screenshot to file", MessageBoxButton.OK, MessageBoxImage.Hand);
+            }
+        }
+
+        /// <summary>
+        /// is there write access on the given folder?
+        /// based on http://stackoverflow.com/questions/1410127/c-sharp-test-if-user-has-write-access-to-a-folder
+        /// </summary>
+        public static bool HasWriteAccessToFolder(string folderPath)
+        {
+            try
+            {
+                // Attempt to get a list of security permissions from the folder. 
+                // This will raise an exception if the path is read only or do not have access to view the permissions. 
+                System.IO.Directory.GetAccessControl(folderPath);
+                // Only UnauthorizedAccessException becomes false; a missing folder or a bad path
+                // throws out of this method.
+                return true;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return false;
+            }
+        }
+
+        public static MemorySavedBitmap SaveWriteableBitmapToMemory(WriteableBitmap bmp)
+        {
+            return MemorySavedBitmap.Create(bmp);
+        }
+
+        /// <summary>
+        /// save a given screenshot to a given filename
+        /// </summary>
+        /// <param name="mswb">the screenshot to save</param>
+        /// <returns>the path and name of the saved file or null</returns>
+        public static string SaveMemorySavedBitmapToFile(MemorySavedBitmap mswb)
+        {
+            string fn = null;
+
+            try
+            {
+                // If the name lookup throws, fn stays null and the message leaves out the path;
+                // this method then returns null.
+                fn = GetNextFileName();
+                mswb.SaveToFile(fn);
+            }
+            catch (Exception e)
+            {
+                string m = string.Empty;
+                if (fn != null)
+                    m = "Could not save screenshot to " + fn + ". Error was: ";
+                else
+                    m = "Could not save screenshot. Error was: ";
+
+                MessageBox.Show(m + e.Message, "Could not save screenshot", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
+
+            return fn;
+        }
+
+        /// <summary>
+        /// convenience method combining above two methods, with no 
+        /// in-between file pointer access. determines filename based on settings
+        /// </summary>
+        /// <param name="wbmp">The screenshot to save</param>
+        /// <returns>the path and name of the saved file or null</returns>
+        public static string SaveWriteableBitmap(WriteableBitmap wbmp)
+        {
+            string fn = null;
+
+            try
+            {
+                fn = GetNextFileName();
+                // This call catches its own write errors, so the catch below only sees failures
+                // from GetNextFileName.
+                SaveWriteableBitmapToFile(wbmp, fn);
+            }
+            catch (Exception e)
+            {
+                string m = string.Empty;
+                if (fn != null)
+                    m = "Could not save screenshot to " + fn + ". Error was: ";
+                else
+                    m = "Could not save screenshot. Error was: ";
+
+                MessageBox.Show(m + e.Message, "Could not save screenshot", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
+
+            return fn;
+        }
+
+        /// <summary>
+        /// helper method to create the name for the next auto-save snapshot
+        /// </summary>
+        /// <returns>the filename to save to</returns>
+        private static string GetNextFileName()
+        {
+            string dir = Settings.Default.AutoSaveDir;
+            string baseName = null;
+            IEnumerable<string> tfy;
+
+
+            // step 1: whats the next free file number in the folder?
+
+            // folder exists?
+            try
+            {
+                // throws if a directory is not existing
+                tfy = Directory.EnumerateFiles(dir, Settings.Default.AutoSaveBaseName + "*.png");
+            }
+            catch (DirectoryNotFoundException)
+            {
+                // too bad. create the directory
+                Directory.CreateDirectory(dir);
+                // Retried once the folder exists; an error from CreateDirectory itself propagates
+                // to the caller.
+                tfy = Directory.EnumerateFiles(dir, Settings.Default.AutoSaveBaseName + "*.png");
+            }
+
+            // iterate through all file names and find the highest number in there
+            int index = 0;
+            foreach (string fn in tfy)
+            {
+                // The base name is used as a regex pattern without escaping, and the match is not
+                // anchored, so names with extra prefixes or text count as well.
+                Match m = Regex.Match(System.IO.Path.GetFileName(fn), Settings.Default.AutoSaveBaseName + @"(\d+)\.png");
+                if (m.Success)
+                {
+                    int num = 0;
+                    // Digit runs too long for an int fail TryParse and are skipped rather than
+                    // throwing.
+                    if (int.TryParse(m.Groups[1].Value, out num))
+                    {
+                        // Only the highest number counts, so gaps are never reused; with files
+                        // 00002 and 00007 the next name is 00008.
+                        if (num > index)
+                            index = num;
+                    }
+                }
+            }
+
+            // compose name by setting + number + .png (5-digit name padding)
+            baseName = string.Format("{0}{1,5:D5}.png", Settings.Default.AutoSaveBaseName, index+1);
+
+            //step 2: attach path + filename
+            string filename= dir + @"\" + baseName;
+
+            return filename;
+        }
+
+    }
+}
