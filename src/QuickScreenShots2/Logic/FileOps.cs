@@ -25,9 +25,9 @@ namespace QuickScreenShots2.Logic
         {
             try
             {
-                // OpenOrCreate does not truncate, so if a longer file already exists at this path
-                // its old trailing bytes stay after the new PNG data.
-                using (FileStream stream = new FileStream(filename, FileMode.OpenOrCreate))
+                // Create truncates a file already at this path, so none of its old bytes stay
+                // after the new PNG data.
+                using (FileStream stream = new FileStream(filename, FileMode.Create))
                 {
                     // PNG is best. if i change this, change the save filename also
                     PngBitmapEncoder encoder = new PngBitmapEncoder();

@@ -98,9 +98,9 @@ namespace QuickScreenShots2.Logic
 
         public void SaveToFile(string filename)
         {
-            // OpenOrCreate does not truncate, so overwriting a longer existing file leaves its old
-            // tail after the PNG bytes.
-            using (FileStream diskstream = new FileStream(filename, FileMode.OpenOrCreate))
+            // Create truncates an existing file, so overwriting a longer one leaves only the PNG
+            // bytes.
+            using (FileStream diskstream = new FileStream(filename, FileMode.Create))
             {
                 // https://stackoverflow.com/questions/13527355/fastest-way-to-copy-a-memorystream-to-a-filestream
                 Stream.WriteTo(diskstream);

@@ -144,10 +144,10 @@ namespace QuickScreenShots2.Logic.Drawing
             }
             if (item != null)
             {
-                if (drawingTool.UseShadow)
+                // The shadow goes only where no effect is set above, so a blur rectangle keeps its
+                // blur and never shows the sharp pixels.
+                if (drawingTool.UseShadow && item.Effect == null)
                 {
-                    // A shadow replaces any effect set above, so a blur rectangle with shadows on
-                    // loses its blur and shows the sharp pixels.
                     item.Effect = new DropShadowEffect()
                     {
                         Color = Colors.Gray,
