@@ -19,8 +19,16 @@ namespace QuickScreenShots2.Logic
 
             Task.Factory.StartNew(() =>
             {
-                System.Windows.Clipboard.Clear();
-                System.Windows.Clipboard.SetImage(tmpwbmp);
+                try
+                {
+                    System.Windows.Clipboard.Clear();
+                    System.Windows.Clipboard.SetImage(tmpwbmp);
+                }
+                catch (Exception e)
+                {
+                    // e.g. the clipboard is held by another process; tell the user nothing was copied
+                    Xceed.Wpf.Toolkit.MessageBox.Show(e.Message, "Could not copy screenshot to clipboard", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Warning);
+                }
             }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
         }
 
@@ -51,8 +59,10 @@ namespace QuickScreenShots2.Logic
                     GC.WaitForPendingFinalizers();
                     GC.Collect();
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    // e.g. the clipboard is held by another process or the PNG does not decode
+                    Xceed.Wpf.Toolkit.MessageBox.Show(e.Message, "Could not copy screenshot to clipboard", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Warning);
                 }
             }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
         }

@@ -21,7 +21,8 @@ namespace QuickScreenShots2.Logic
         /// </summary>
         /// <param name="bmp">The screenshot to save</param>
         /// <param name="filename">the file to save the bitmap's PNG encoded data to</param>
-        public static void SaveWriteableBitmapToFile(WriteableBitmap bmp, string filename)
+        /// <returns>true if the file was written</returns>
+        public static bool SaveWriteableBitmapToFile(WriteableBitmap bmp, string filename)
         {
             try
             {
@@ -34,12 +35,14 @@ namespace QuickScreenShots2.Logic
                     encoder.Frames.Add(BitmapFrame.Create(bmp));
                     encoder.Save(stream);
                 }
+                return true;
             }
             catch (Exception e)
             {
-                // A failed save is only shown to the user and never rethrown, so callers such as
-                // SaveWriteableBitmap get the filename back even when nothing was written.
+                // A failed save is shown to the user and not rethrown; the result tells callers
+                // such as SaveWriteableBitmap that nothing was written.
                 MessageBox.Show(e.Message, "Could not save screenshot to file", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return false;
             }
         }
 
@@ -52,11 +55,24 @@ namespace QuickScreenShots2.Logic
             try
             {
                 // Attempt to get a list of security permissions from the folder. 
-                // This will raise an exception if the path is read only or do not have access to view the permissions. 
-                System.IO.Directory.GetAccessControl(folderPath);
-                // Only UnauthorizedAccessException becomes false; a missing folder or a bad path
-                // throws out of this method.
-                return true;
+                // This will raise an exception if we do not have access to view the permissions. 
+                AuthorizationRuleCollection rules = System.IO.Directory.GetAccessControl(folderPath).GetAccessRules(true, true, typeof(SecurityIdentifier));
+                // Only rules for the current user or one of its groups that allow or deny writing
+                // count; any deny wins, and without an allow there is no write access.
+                WindowsIdentity identity = WindowsIdentity.GetCurrent();
+                bool allowed = false;
+                foreach (FileSystemAccessRule rule in rules)
+                {
+                    if ((rule.FileSystemRights & FileSystemRights.WriteData) == 0
+                        || !(identity.User.Equals(rule.IdentityReference) || identity.Groups.Contains(rule.IdentityReference)))
+                        continue;
+                    if (rule.AccessControlType == AccessControlType.Deny)
+                        return false;
+                    allowed = true;
+                }
+                // Of the exceptions only UnauthorizedAccessException becomes false; a missing
+                // folder or a bad path throws out of this method.
+                return allowed;
             }
             catch (UnauthorizedAccessException)
             {
@@ -81,7 +97,7 @@ namespace QuickScreenShots2.Logic
             try
             {
                 // If the name lookup throws, fn stays null and the message leaves out the path;
-                // this method then returns null.
+                // on any failure this method returns null.
                 fn = GetNextFileName();
                 mswb.SaveToFile(fn);
             }
@@ -94,6 +110,7 @@ namespace QuickScreenShots2.Logic
                     m = "Could not save screenshot. Error was: ";
 
                 MessageBox.Show(m + e.Message, "Could not save screenshot", MessageBoxButton.OK, MessageBoxImage.Warning);
+                fn = null;
             }
 
             return fn;
@@ -112,9 +129,10 @@ namespace QuickScreenShots2.Logic
             try
             {
                 fn = GetNextFileName();
-                // This call catches its own write errors, so the catch below only sees failures
-                // from GetNextFileName.
-                SaveWriteableBitmapToFile(wbmp, fn);
+                // This call catches and shows its own write errors, so the catch below only sees
+                // failures from GetNextFileName; a failed write returns null.
+                if (!SaveWriteableBitmapToFile(wbmp, fn))
+                    fn = null;
             }
             catch (Exception e)
             {
