@@ -1,5 +1,5 @@
 // Stand-in for the Extended WPF Toolkit, which no registry serves here: only the one member that
-// FileOps calls, handing on to WPF's own message box.
+// FileOps and Clipboard call, handing on to WPF's own message box.
 namespace Xceed.Wpf.Toolkit
 {
     using System.Windows;
