@@ -156,7 +156,7 @@ namespace QuickScreenShots2.Logic
         {
             string dir = Settings.Default.AutoSaveDir;
             string baseName = null;
-            IEnumerable<string> tfy;
+            IEnumerable<string> files;
 
 
             // step 1: whats the next free file number in the folder?
@@ -165,7 +165,7 @@ namespace QuickScreenShots2.Logic
             try
             {
                 // throws if a directory is not existing
-                tfy = Directory.EnumerateFiles(dir, Settings.Default.AutoSaveBaseName + "*.png");
+                files = Directory.EnumerateFiles(dir, Settings.Default.AutoSaveBaseName + "*.png");
             }
             catch (DirectoryNotFoundException)
             {
@@ -173,12 +173,12 @@ namespace QuickScreenShots2.Logic
                 Directory.CreateDirectory(dir);
                 // Retried once the folder exists; an error from CreateDirectory itself propagates
                 // to the caller.
-                tfy = Directory.EnumerateFiles(dir, Settings.Default.AutoSaveBaseName + "*.png");
+                files = Directory.EnumerateFiles(dir, Settings.Default.AutoSaveBaseName + "*.png");
             }
 
             // iterate through all file names and find the highest number in there
             int index = 0;
-            foreach (string fn in tfy)
+            foreach (string fn in files)
             {
                 // The base name is used as a regex pattern without escaping, and the match is not
                 // anchored, so names with extra prefixes or text count as well.
